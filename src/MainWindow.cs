@@ -66,10 +66,10 @@ namespace SolroVia {
                 return;
             }
 
-            bool reqhb = false;
+            bool sendRequest = false;
             var messageBoxResult = MessageBox.Show("Do You Want to Send an Alive Signal?", "SELLAZA Am I Alive", MessageBoxButton.YesNo, MessageBoxImage.Question);
             if(messageBoxResult == MessageBoxResult.Yes) {
-                reqhb = true;
+                sendRequest = true;
             }
 
 
@@ -116,7 +116,7 @@ namespace SolroVia {
                             textBox2.Text += "Request at: " + ftp2.GetCreateTime(0) + "\r\n";
                             textBox2.Text += "--\r\n";
                         } else {
-                            if(reqhb == true) {
+                            if(sendRequest == true) {
                                 success = ftp2.PutFile(documents+"\\amialive.txt", "amialive.txt");
 
                                 if(success == true) {
